@@ -14,6 +14,7 @@ public class FightMessageMediator : BaseMediator
     {
         battleData = (BattleData)stageData;
         battleData.messageComponent.regist("show-message", ShowMessage);
+        InitMessageTween();
         return base.DoInit();
     }
 

@@ -1,0 +1,5 @@
+public class BattleResultBoxConfig
+{
+    public int max;
+    public RewardData reward;
+}

@@ -1,0 +1,1 @@
+public enum CareerType { Warrior, Archer, Wizard }

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class DanConfig
+{
+    public int ID;
+    public string Name;
+    public string Icon;
+    public int Star;
+    public List<int> Items;
+    public List<int> Nums;
+}

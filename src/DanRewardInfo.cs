@@ -1,0 +1,5 @@
+public class DanRewardInfo
+{
+    public DanConfig config;
+    public bool state;
+}

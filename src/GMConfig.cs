@@ -1,0 +1,4 @@
+public static class GMConfig
+{
+    public static CareerType AI_Career;
+}

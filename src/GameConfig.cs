@@ -1,0 +1,4 @@
+public class GameConfig
+{
+    public int Value;
+}

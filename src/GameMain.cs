@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GameMain : MonoBehaviour
+{
+    public App app;
+
+    void Awake()
+    {
+        app = new App();
+    }
+
+    void Update()
+    {
+        app.Update();
+    }
+}

@@ -1,0 +1,4 @@
+namespace DANGO
+{
+    public enum GameState { Ready, Fight }
+}

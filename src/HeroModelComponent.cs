@@ -1,0 +1,4 @@
+public class HeroModelComponent
+{
+    public SkinConfig weaponSkinInfo;
+}

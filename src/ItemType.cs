@@ -1,0 +1,4 @@
+namespace Common
+{
+    public enum ItemType { Coin, Diamond }
+}

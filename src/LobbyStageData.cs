@@ -1,0 +1,4 @@
+public class LobbyStageData : BaseData
+{
+    public bool isBattleFailed;
+}

@@ -1,0 +1,5 @@
+public class MapInfo : BaseData
+{
+    public int totalEnemyCount;
+    public int enemyCount;
+}

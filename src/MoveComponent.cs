@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MoveComponent
+{
+    public Vector3 pos;
+}

@@ -1,0 +1,4 @@
+public class PlayerExpConfig
+{
+    public int Exp;
+}

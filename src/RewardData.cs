@@ -1,0 +1,5 @@
+public class RewardData
+{
+    public int id;
+    public int num;
+}

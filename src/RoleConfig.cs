@@ -1,0 +1,5 @@
+public class RoleConfig
+{
+    public int ID;
+    public CareerType Career;
+}

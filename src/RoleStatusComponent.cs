@@ -1,0 +1,4 @@
+public class RoleStatusComponent
+{
+    public bool isDead;
+}

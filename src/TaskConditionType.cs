@@ -1,0 +1,1 @@
+public enum TaskConditionType { Daily_Battle_Win }
