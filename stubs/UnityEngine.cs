@@ -10,8 +10,14 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
         internal bool destroyed;
+
+        public string name
+        {
+            get => this is Component c ? c.gameObject.name : objectName;
+            set => objectName = value;
+        }
 
         public static GameObject Instantiate(GameObject original)
         {
@@ -68,6 +74,9 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 eulerAngles;
         public Vector3 localEulerAngles;
+
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform p)
         {
@@ -216,9 +225,10 @@ namespace UnityEngine
                 {
                     return new GameObject(path) as T;
                 }
+                var loading = Host.loading;
                 Host.loading = true;
                 var prefab = factory();
-                Host.loading = false;
+                Host.loading = loading;
                 prefab.factory = factory;
                 return prefab as T;
             }
