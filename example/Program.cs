@@ -72,8 +72,10 @@ public static class Program
         if (result.BtnDouble.gameObject.activeSelf)
         {
             result.BtnDouble.onClick.Invoke();
-            Run(5);
+            Run(1);
             Print("Double clicked: the video was watched");
+            Run(7);
+            Print("the rank animation settled");
         }
         result.BtnContinue.onClick.Invoke();
         Run(0.1f);

@@ -15,6 +15,8 @@ namespace DG.Tweening
             return t;
         }
 
+        internal static void Clear() => tweens.Clear();
+
         internal static void Step(float deltaTime)
         {
             foreach (var t in tweens.ToArray())

@@ -47,6 +47,13 @@ namespace UnityEngine
             destroys.Clear();
         }
 
+        public static void Reset()
+        {
+            behaviours.Clear();
+            destroys.Clear();
+            DG.Tweening.DOTween.Clear();
+        }
+
         static void Destroy(Object o)
         {
             o.destroyed = true;
