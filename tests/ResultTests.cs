@@ -118,7 +118,7 @@ public class ResultTests : Fixture
         Start(BattleType.PvP, "battleResultBox", "{\"value\":70}");
         Assert.Equal("70%", Field<Text>(Get<BattleResultBoxMediator>(), "textPercent").text);
         GameOver(2);
-        Program.Run(2);
+        Program.Run(1.1f);
         Assert.Equal("0%", Field<Text>(Get<BattleResultBoxMediator>(), "textPercent").text);
         Assert.Equal(10, app.appData.battleResultBoxData.value);
         Assert.Equal(20 + 50, user.diamonds);
