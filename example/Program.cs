@@ -24,12 +24,14 @@ public static class Program
         var players = data.entityComponent.players;
         Kill(data, data.playerInfo, 2);
         Kill(data, players[2], 3);
-        Print("kills: the player 2, enemy 3 (MVP in PvP)");
+        Print("kills: the local player 2, player 3 3 (the MVP in PvP)");
 
-        players[3].GetComponent<MoveComponent>().pos = new Vector3(150, 0, -100);
-        AddPlayer(data, Player(5, 1, -100, 100));
+        AddPlayer(data, Player(4, 1, 300, 0));
         Run(0.1f);
-        Print("moves: enemy 3 comes in range; a player joins");
+        Print("player 4 joins far away");
+        players[3].GetComponent<MoveComponent>().pos = new Vector3(150, 0, -100);
+        Run(0.1f);
+        Print("moves: player 4 comes in range");
 
         var attribute = data.playerInfo.GetComponent<CurrentAttributeComponent>();
         attribute.exp = 30;
@@ -95,7 +97,7 @@ public static class Program
         data.playerInfo = Player(1, 0, 0, 0);
         data.playerInfo.roleConfig = new RoleConfig { ID = 2, Career = CareerType.Archer };
         data.playerInfo.GetComponent<HeroModelComponent>().weaponSkinInfo = new SkinConfig { ID = 1 };
-        data.entityComponent.players.AddRange(new[] { data.playerInfo, Player(2, 0, 100, 0), Player(3, 1, 0, 150), Player(4, 1, 300, 0) });
+        data.entityComponent.players.AddRange(new[] { data.playerInfo, Player(2, 0, 100, 0), Player(3, 1, 0, 150) });
         data.entityComponent.boxes.Add(Box(-120, -50));
         data.entityComponent.boxes.Add(Box(20, 0));
         if (type == BattleType.Boss)

@@ -12,7 +12,7 @@ public class FightTests : Fixture
     public void ArrowPerChestAndOtherPlayerAddedLaterToo()
     {
         Start();
-        Program.AddPlayer(data, Program.Player(5, 1, 0, 100));
+        Program.AddPlayer(data, Program.Player(4, 1, 300, 0));
         var targets = app.stage.GetBean<FightUISystem>().mediators.OfType<ArrowItemMediator>().Select(a => a.entity);
         Assert.Equal(data.entityComponent.boxes.Concat(players.Skip(1)), targets);
     }
@@ -21,6 +21,7 @@ public class FightTests : Fixture
     public void ArrowShownForOpponentsInTheBandClampedAndTurned()
     {
         Start();
+        Program.AddPlayer(data, Program.Player(4, 1, 300, 0));
         Program.Run(0.1f);
         var shown = data.entityComponent.boxes.Concat(players).Where(e => e != data.playerInfo && Arrow(e).Transparent.activeSelf);
         Assert.Equal(new[] { data.entityComponent.boxes[0], players[2] }, shown);
@@ -45,6 +46,7 @@ public class FightTests : Fixture
         Assert.True(enemy.MVPIcon.activeSelf && !enemy.EnemyIcon.activeSelf);
 
         Start(BattleType.Boss);
+        Program.AddPlayer(data, Program.Player(4, 1, 300, 0));
         enemy = Arrow(players[2]);
         Program.Kill(data, players[2], 1);
         Assert.True(enemy.EnemyIcon.activeSelf && !enemy.MVPIcon.activeSelf);
