@@ -33,13 +33,7 @@ public static class Program
         Run(0.1f);
         Print("moves: player 4 comes in range");
 
-        var attribute = data.playerInfo.GetComponent<CurrentAttributeComponent>();
-        attribute.exp = 30;
-        attribute.level = 2;
-        attribute.maxExp = 120;
-        attribute.send("level-change");
-        attribute.send("exp-change");
-        attribute.commit();
+        Level(data.playerInfo, 2, 30, 120);
         data.messageComponent.showText.AddRange(new[] { "玩家A击杀了玩家B ", "宝箱出现了" });
         data.messageComponent.send("show-message");
         data.messageComponent.commit();
@@ -143,6 +137,17 @@ public static class Program
         attribute.commit();
         data.entityComponent.send("mvp-change");
         data.entityComponent.commit();
+    }
+
+    public static void Level(BattleEntity player, int level, int exp, int maxExp)
+    {
+        var attribute = player.GetComponent<CurrentAttributeComponent>();
+        attribute.level = level;
+        attribute.exp = exp;
+        attribute.maxExp = maxExp;
+        attribute.send("level-change");
+        attribute.send("exp-change");
+        attribute.commit();
     }
 
     public static void Run(float seconds)

@@ -65,13 +65,7 @@ public class FightTests : Fixture
         Assert.Equal(-60, hud.adapter.offsetMax.y);
         Assert.Equal("击杀: 0", hud.Kill.text);
         Assert.Equal("剩余: 4", hud.Remain.text);
-        var attribute = data.playerInfo.GetComponent<CurrentAttributeComponent>();
-        attribute.level = 3;
-        attribute.exp = 30;
-        attribute.maxExp = 120;
-        attribute.send("level-change");
-        attribute.send("exp-change");
-        attribute.commit();
+        Program.Level(data.playerInfo, 3, 30, 120);
         Program.Kill(data, data.playerInfo, 2);
         Assert.Equal("3", hud.Level.text);
         Assert.Equal("30/120", hud.Exp.text);
