@@ -32,7 +32,8 @@ public class ArrowMediator : BaseMediator
     {
         // Existing players are handled once the start promise resolves. Later players arrive
         // through the "add-player" event.
-        base.DoStart().Then(() => {
+        IPromise promise = base.DoStart();
+        promise.Then(() => {
             for (int i = 0; i < battleData.entityComponent.players.Count; i++)
             {
                 OnAddPlayer(new object[] { battleData.entityComponent.players[i] });
@@ -40,7 +41,7 @@ public class ArrowMediator : BaseMediator
         }).Catch((e) => {
             AppLog.Log(e);
         });
-        return base.DoStart();
+        return promise;
     }
 
     public override IPromise DoStop()

@@ -215,7 +215,7 @@ public class BattleMedalEffect : BaseMediator
                 m_StarList[i].overrideSprite = m_StateStars[1];
             }
 
-            action2 = new DelayAction(0.5f, () => { RefreshDanStar(); DoNext(); });
+            action2 = new DelayAction(0.5f, () => { RefreshDanStar(); DoNext(); removeStar.SetActive(false); });
             app.updateSystem.regist(action2);
         });
         app.updateSystem.regist(action1);

@@ -211,5 +211,7 @@ public class ResultTests : Fixture
         fightUIData.commit();
         Program.Run(0.2f);
         Assert.Equal(0, Field<RectTransform>(medal, "tempStar").anchoredPosition.x);
+        Program.Run(0.6f);
+        Assert.False(Field<GameObject>(medal, "removeStar").activeSelf);
     }
 }
