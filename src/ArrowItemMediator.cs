@@ -23,7 +23,7 @@ public class ArrowItemMediator : BaseMediator
     private BaseEntity _entity;
     public override IPromise DoInit()
     {
-        rectTransform = gameObject.GetComponent<RectTransform>() as RectTransform;
+        rectTransform = gameObject.GetComponent<RectTransform>();
         battleData = stageData as BattleData;
         // Registered in DoInit and removed in DoStop, so the MVP icon follows "mvp-change" only
         // while this mediator is running.

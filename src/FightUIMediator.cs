@@ -60,7 +60,7 @@ public class FightUIMediator : BaseMediator
     {
         Exp.text = currentAttributeComponent.exp + "/" + currentAttributeComponent.maxExp;
         // A maxExp of 0 would yield NaN or infinity here.
-        ExpPro.fillAmount = (float)currentAttributeComponent.exp / (float)currentAttributeComponent.maxExp;
+        ExpPro.fillAmount = (float)currentAttributeComponent.exp / currentAttributeComponent.maxExp;
     }
 
     void OnLevelChange(object[] obj)
