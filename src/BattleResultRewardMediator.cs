@@ -52,7 +52,6 @@ public class BattleResultRewardMediator : BaseMediator
                 
             }
         }
-        var num = rewardNum;
         // The item is looked up from the original danRewardInfo argument only when it was not
         // replaced above.
         var itemId = danRewardInfo != null ? danRewardInfo.config.Items[index] : index;
@@ -63,7 +62,7 @@ public class BattleResultRewardMediator : BaseMediator
             ImgBg.sprite = app.assetSystem.LoadItemQualityBgAsset(quality);
         }
         ImgIcon.sprite = app.assetSystem.LoadItemIconAsset(itemConfigInfo.Icon);
-        TextNum.text = BigNumUtils.ToString(num, 2);
+        TextNum.text = BigNumUtils.ToString(rewardNum, 2);
     }
     public override RSG.IPromise DoStart()
     {
